@@ -73,8 +73,14 @@ namespace AlertLib
 			AlertsCmd.Parameters.Add("Priority", OleDbType.Integer).Value = (int)AlertObj.Priority;
 			AlertsCmd.Parameters.Add("OtherData", OleDbType.VarWChar).Value = AlertObj.OtherData ?? string.Empty;
 			AlertsCmd.Parameters.Add("Status", OleDbType.Integer).Value = AlertObj.Status;
-			AlertsCmd.ExecuteNonQuery();
-			AlertsConnection.Close();
+			try
+			{
+				AlertsCmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				AlertsConnection.Close();
+			}
 		}
 
 		public static void UpdateAlert( Alert AlertObj )
@@ -102,8 +108,14 @@ namespace AlertLib
 			AlertsCmd.Parameters.Add("Status", OleDbType.Integer).Value = AlertObj.Status;
 			// Added last to match the final "?" in the where clause.
 			AlertsCmd.Parameters.Add("AlertId", OleDbType.Integer).Value = AlertObj.AlertId;
-			AlertsCmd.ExecuteNonQuery();
-			AlertsConnection.Close();
+			try
+			{
+				AlertsCmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				AlertsConnection.Close();
+			}
 		}
 
 	}

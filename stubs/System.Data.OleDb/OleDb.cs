@@ -93,11 +93,17 @@ namespace System.Data.OleDb
 			bool closed = connection.Sqlite.State == ConnectionState.Closed;
 			if (closed)
 				connection.Open();
-			DataTable table = dataSet.Tables[tableName] ?? dataSet.Tables.Add(tableName);
-			using (SqliteDataReader reader = SelectCommand.ToSqlite().ExecuteReader())
-				table.Load(reader);
-			if (closed)
-				connection.Close();
+			try
+			{
+				DataTable table = dataSet.Tables[tableName] ?? dataSet.Tables.Add(tableName);
+				using (SqliteDataReader reader = SelectCommand.ToSqlite().ExecuteReader())
+					table.Load(reader);
+			}
+			finally
+			{
+				if (closed)
+					connection.Close();
+			}
 		}
 	}
 }

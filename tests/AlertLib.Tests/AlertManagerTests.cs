@@ -15,9 +15,14 @@ namespace AlertLib.Tests
 		// Each test starts from an empty ALERT table made from the shipped schema.
 		public AlertManagerTests()
 		{
+			Run("drop table if exists ALERT; " + File.ReadAllText("alerts.sql"));
+		}
+
+		private static void Run(string sql)
+		{
 			OleDbConnection connection = new OleDbConnection(ConfigurationManager.AppSettings["AlertsDsn"]);
 			connection.Open();
-			new OleDbCommand("drop table if exists ALERT; " + File.ReadAllText("alerts.sql"), connection).ExecuteNonQuery();
+			new OleDbCommand(sql, connection).ExecuteNonQuery();
 			connection.Close();
 		}
 
@@ -96,6 +101,26 @@ namespace AlertLib.Tests
 			missing.AlertId = 3;
 			AlertManager.UpdateAlert(missing);
 			Assert.Equal(expected, Listed(AlertManager.GetAlerts(DateTime.MinValue)));
+		}
+
+		// A failed write or read must close its connection; one left open keeps its handle on alerts.db.
+		[Fact]
+		public void FailedWritesAndReadsCloseTheirConnection()
+		{
+			Run("drop table ALERT");
+			int open = OpenHandles();
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.ThrowsAny<Exception>(() => AlertManager.CreateAlert(Make("a", 0, 1)));
+				Assert.ThrowsAny<Exception>(() => AlertManager.UpdateAlert(Make("a", 0, 1)));
+				Assert.ThrowsAny<Exception>(() => AlertManager.GetAlerts());
+			}
+			Assert.Equal(open, OpenHandles());
+		}
+
+		private static int OpenHandles()
+		{
+			return new DirectoryInfo("/proc/self/fd").GetFileSystemInfos().Count(fd => (fd.LinkTarget ?? "").EndsWith("alerts.db"));
 		}
 
 		[Fact]
