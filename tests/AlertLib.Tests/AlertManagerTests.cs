@@ -104,6 +104,7 @@ namespace AlertLib.Tests
 		}
 
 		// A failed write or read must close its connection; one left open keeps its handle on alerts.db.
+		// The pool hides the first leak, so each call runs twice.
 		[Fact]
 		public void FailedWritesAndReadsCloseTheirConnection()
 		{
