@@ -53,10 +53,9 @@ namespace SpiderAlerts
 					appSettings[TIME_OUT_INTERVAL]=600000;
 					appSettings.SaveSettings();
 				}
-				int result=int.Parse(appSettings[TIME_OUT_INTERVAL].ToString());
 				// Stored in milliseconds, read back in minutes: the default 600000 gives 10, and
 				// integer division drops any part of a minute.
-				return result/(60*1000);
+				return int.Parse(appSettings[TIME_OUT_INTERVAL].ToString())/(60*1000);
 			}
 		}
 
@@ -104,10 +103,9 @@ namespace SpiderAlerts
 				{
 					return false;
 				}
-				string result=appSettings[REMEMBER_USER].ToString();
 				// A missing value counts as false; a stored value that is not "True" or "False"
 				// makes bool.Parse throw.
-				return bool.Parse(result);
+				return bool.Parse(appSettings[REMEMBER_USER].ToString());
 			}
 		}
 
@@ -141,11 +139,9 @@ namespace SpiderAlerts
 				if(appSettings[LAST_CHECK_TIME_KEY]==null)
 					return DateTime.Now.AddDays(-7);
 			
-				DateTime result;
 				try
 				{
-					result=(DateTime)appSettings[LAST_CHECK_TIME_KEY];
-					return result;
+					return (DateTime)appSettings[LAST_CHECK_TIME_KEY];
 				}
 				catch{}
 				// An unreadable value is replaced with a week ago and saved, so later reads take
