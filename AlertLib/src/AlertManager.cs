@@ -32,9 +32,9 @@ namespace AlertLib
 			string AlertsDsn = ConfigurationSettings.AppSettings["AlertsDsn"];
 			OleDbConnection AlertsConnection = new OleDbConnection(AlertsDsn);
 			string AlertsSql = "select * from ALERT where status = 1 order by AlertId";
-			OleDbDataAdapter AlertsCmd = new OleDbDataAdapter( AlertsSql, AlertsConnection );
+			OleDbDataAdapter AlertsAdapter = new OleDbDataAdapter( AlertsSql, AlertsConnection );
 			DataSet AlertsRs = new DataSet();
-			AlertsCmd.Fill(AlertsRs, "Alerts");
+			AlertsAdapter.Fill(AlertsRs, "Alerts");
 			return AlertsRs;
 		}
 
@@ -47,11 +47,11 @@ namespace AlertLib
 			string AlertsDsn = ConfigurationSettings.AppSettings["AlertsDsn"];
 			OleDbConnection AlertsConnection = new OleDbConnection(AlertsDsn);
 			string AlertsSql = "select * from ALERT where AlertTime >= ?  order by AlertId";
-			OleDbDataAdapter AlertsCmd = new OleDbDataAdapter( AlertsSql, AlertsConnection );
+			OleDbDataAdapter AlertsAdapter = new OleDbDataAdapter( AlertsSql, AlertsConnection );
 			// OleDb binds "?" markers by position, not by name.
-			AlertsCmd.SelectCommand.Parameters.Add("AlertTime", OleDbType.Date).Value = alertTime;
+			AlertsAdapter.SelectCommand.Parameters.Add("AlertTime", OleDbType.Date).Value = alertTime;
 			DataSet AlertsRs = new DataSet();
-			AlertsCmd.Fill(AlertsRs, "Alerts");
+			AlertsAdapter.Fill(AlertsRs, "Alerts");
 			return AlertsRs;
 		}
 
